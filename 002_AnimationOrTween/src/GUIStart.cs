@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class GUIStart : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+    {
+        // Shows the saved high score, or 0 when none has been saved.
+        int nHiScore = 0;
+        nHiScore = PlayerPrefs.GetInt("HiScore", nHiScore);
+
+        transform.FindChild("Label Score").GetComponent<UILabel>().text = nHiScore.ToString();
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+       
+	}
+}
