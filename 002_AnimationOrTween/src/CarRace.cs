@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LorroRa;
 
 /// <summary>
 /// This script help control Car Race game logic
@@ -52,7 +51,7 @@ public class CarRace : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets all per-run state. CarRaceLogic.PlayGame calls this at the start of every run.
+    /// Resets all per-run state. MainApp.PlayGame calls this at the start of every run.
     /// </summary>
     public void StartGame()
     {
@@ -98,11 +97,11 @@ public class CarRace : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        if (CarRaceLogic.instance.bPauseGame)
+        if (MainApp.instance.bPauseGame)
             return;
 
         int doFlash = 0;
-        if (CarRaceLogic.instance.IsUsingJoker())
+        if (MainApp.instance.IsUsingJoker())
         {
             doFlash = (((int)(Time.realtimeSinceStartup * 4)) % 2);
         }
@@ -122,8 +121,8 @@ public class CarRace : MonoBehaviour
             {
                 // Reached when this frame's gain crossed a multiple of 2500, e.g. 2495 to 2503
                 // gives 1 - 0. A coin charge is granted only while the coin skill is not running.
-                if (!CarRaceLogic.instance.IsUsingCoin())
-                    CarRaceLogic.instance.setSkillCoin();
+                if (!MainApp.instance.IsUsingCoin())
+                    MainApp.instance.setSkillCoin();
             }
 
             // increase level
@@ -182,11 +181,11 @@ public class CarRace : MonoBehaviour
 
             // The target road speed is 0.7 plus 0.3 per level (1.0 to 1.6), plus 1 while the speed
             // skill runs. It is eased and snapped like the pitch.
-            float deltaSpeed = (CarRaceLogic.instance.IsUsingSpeed() ? 1f : 0f) + (0.7f + GameLevel * 0.3f) - state.speed;
+            float deltaSpeed = (MainApp.instance.IsUsingSpeed() ? 1f : 0f) + (0.7f + GameLevel * 0.3f) - state.speed;
             if (Mathf.Abs(deltaSpeed) > 0.01f)
                 state.speed += deltaSpeed * Time.deltaTime * 2;
             else
-                state.speed = (CarRaceLogic.instance.IsUsingSpeed() ? 1f : 0f) + (0.7f + GameLevel * 0.3f);
+                state.speed = (MainApp.instance.IsUsingSpeed() ? 1f : 0f) + (0.7f + GameLevel * 0.3f);
 
             Vector3 w = new Vector3(fWayPos[curWay], -540, 360);
             if (w != transform.localPosition)
@@ -221,10 +220,10 @@ public class CarRace : MonoBehaviour
                 state.speed = 0;
 
                 // Deactivating this object stops Update, so the result screen opens once.
-                CarRaceLogic.instance.OpenResult();
+                MainApp.instance.OpenResult();
 
                 print ("result");
-                CarRaceLogic.instance.gameOver = 0;
+                MainApp.instance.gameOver = 0;
                 gameObject.SetActive(false);                
             }
 
@@ -262,8 +261,8 @@ public class CarRace : MonoBehaviour
         // Every 100th coin grants an immortality charge, unless immortality is already running.
         if(nGotCoin % 100 == 0)
         {
-            if (!CarRaceLogic.instance.IsUsingJoker())      
-                CarRaceLogic.instance.setSkillImmortal();
+            if (!MainApp.instance.IsUsingJoker())      
+                MainApp.instance.setSkillImmortal();
         }
 
         Instantiate(gmObjSFXGotCoin);
@@ -316,7 +315,7 @@ public class CarRace : MonoBehaviour
             print("Game Over");
 
             bGameOver = true;
-            CarRaceLogic.instance.gameOver = 1;
+            MainApp.instance.gameOver = 1;
             // Start time for the crash frame animation in Update.
             fTmGameOver = Time.time;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LorroRa;
 
 /// <summary>
 /// Owns pause state, skill timers, themes and menu flow. Other scripts reach it through the static

@@ -72,7 +72,7 @@ public class GroundObjectControl : MonoBehaviour {
 							CarRace.instance.GotCoin();
 						}
 						else {
-							if (CarRaceLogic.instance.IsUsingJoker()) {
+							if (MainApp.instance.IsUsingJoker()) {
 								print("skill joker");
 							}
 							else {
