@@ -279,14 +279,13 @@ public static class Scene
         }
     }
 
-    // A touch: OnPress true, OnPress false, then OnClick; a disabled button takes none.
+    // A touch: OnPress true, OnPress false, then OnClick.
     static void Press(string name)
     {
         var go = GameObject.Find(name);
-        var button = go ? go.GetComponent<UIButton>() : null;
-        if (!go || (button && !button.isEnabled))
+        if (!go)
         {
-            Console.WriteLine("nothing to press at " + name);
+            Console.WriteLine("no active object " + name);
             return;
         }
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);

@@ -306,6 +306,11 @@ public class CarRace : MonoBehaviour
 
         Instantiate(gmObjSFXDamage);
 
+        UISprite splash = transform.parent.FindChild("Sprite (efx_splash_01)").GetComponent<UISprite>();
+        splash.spriteName = "efx_splash_01";
+        splash.enabled = true;
+        StartCoroutine(WaitForSpashEffect());
+
         // Life icons 1..3: icon i stays visible only while i <= Life, e.g. Life 2 hides icon 3.
         for (int i = 3; i > 0; --i)
             transform.transform.parent.FindChild("Anchor_top/Sprite - Life0" + i).gameObject.SetActive((i <= Life));
