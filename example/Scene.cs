@@ -116,8 +116,8 @@ public static class Scene
         engine.clip = new AudioClip("engine", 2);
         engine.Play();
         var car = carGo.AddComponent<CarRace>();
-        Sprite(carGo.transform, "frame", "car_body");
-        Sprite(carGo.transform, "car", "car_wheels");
+        Sprite(carGo.transform, "frame", "00001");
+        Sprite(carGo.transform, "car", "car_shadow");
         car.gmObjSFXGotCoin = Sound("SFX - Coin", "coin", 0.5f);
         car.gmObjSFXDamage = Sound("SFX - Damage", "crash", 1);
         car.OrgCol = Color.white;
@@ -309,7 +309,7 @@ public static class Scene
         return words;
     }
 
-    // Screen size, UI Root height, then what each active object shows.
+    // Screen size, UI Root height, then what each active object shows, buttons included.
     static void Show()
     {
         var ui = GameObject.Find("UI Root");
@@ -329,11 +329,14 @@ public static class Scene
         var sprite = t.GetComponent<UISprite>();
         var renderer = t.GetComponent<Renderer>();
         var sound = t.GetComponent<AudioSource>();
+        var button = t.GetComponent<UIButton>();
         if (label && label.enabled)
             lines.Add(t.name + ": \"" + label.text + "\"");
         if (sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName) && t.localScale != Vector3.zero)
             lines.Add(t.name + ": sprite " + sprite.spriteName + (sprite.atlas ? " [" + sprite.atlas.name + "]" : "")
                 + (sprite.color.a < 1 ? " alpha " + sprite.color.a.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+        if (button)
+            lines.Add(t.name + ": button" + (button.isEnabled ? "" : " (disabled)"));
         if (renderer && renderer.enabled && renderer.material.mainTexture)
             lines.Add(t.name + ": texture " + renderer.material.mainTexture.name);
         if (sound && sound.isPlaying)
