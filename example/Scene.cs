@@ -309,7 +309,8 @@ public static class Scene
         return words;
     }
 
-    // Screen size, UI Root height, then what each active object shows, buttons included.
+    // Screen size, UI Root height, then what each active object shows, buttons and the car's place
+    // included.
     static void Show()
     {
         var ui = GameObject.Find("UI Root");
@@ -335,6 +336,8 @@ public static class Scene
         if (sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName) && t.localScale != Vector3.zero)
             lines.Add(t.name + ": sprite " + sprite.spriteName + (sprite.atlas ? " [" + sprite.atlas.name + "]" : "")
                 + (sprite.color.a < 1 ? " alpha " + sprite.color.a.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+        if (t.GetComponent<CarRace>())
+            lines.Add(t.name + ": at x " + t.localPosition.x);
         if (button)
             lines.Add(t.name + ": button" + (button.isEnabled ? "" : " (disabled)"));
         if (renderer && renderer.enabled && renderer.material.mainTexture)
