@@ -112,8 +112,16 @@ namespace UnityEngine {
 						}
 		}
 
+		static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
+
 		// A method of that name with one parameter that takes the value, else one without.
 		internal static MethodInfo Method(Type type, string name, object value) {
+			var key = (type, name, value?.GetType());
+			if (!methods.TryGetValue(key, out var found)) methods[key] = found = Find(type, name, value);
+			return found;
+		}
+
+		static MethodInfo Find(Type type, string name, object value) {
 			MethodInfo none = null;
 			for (var t = type; t != null; t = t.BaseType)
 				foreach (var m in t.GetMethods(Members).Where(m => m.Name == name)) {
