@@ -49,10 +49,10 @@ namespace UnityEngine {
 		public static void Add(string path, GameObject asset) { assets[path] = Engine.Asset(asset); }
 		public static Object Load(string path) { return assets.TryGetValue(path, out var a) ? a : null; }
 
-		// Every loaded object of the type, assets and inactive ones included.
+		// Every loaded GameObject, assets and inactive ones included.
 		public static Object[] FindObjectsOfTypeAll(Type type) {
-			var gos = Engine.scene.Concat(assets.Values.OfType<GameObject>().SelectMany(g => g.transform.All().Select(t => t.gameObject))).ToList();
-			return gos.Cast<Object>().Concat(gos.SelectMany(g => g.components)).Where(type.IsInstanceOfType).ToArray();
+			var gos = Engine.scene.Concat(assets.Values.OfType<GameObject>().SelectMany(g => g.transform.All().Select(t => t.gameObject)));
+			return gos.Where(type.IsInstanceOfType).ToArray();
 		}
 	}
 
