@@ -57,6 +57,11 @@ public class JobTests : Game
         Assert.Equal(Vector3.zero, App.objCoinLight.transform.localScale);
         Assert.True(Find("JukeboxController/BGM").GetComponent<AudioSource>().isPlaying);
         Assert.Equal((3, 1, 0, "X 0"), (Car.Life, Car.curWay, (int)Car.GameScore, Text("Label - Coin")));
+        // A rock that the last run left ahead of the loop point is moved into the car's band and
+        // destroyed before the new run's first frame.
+        Place(Ground.gmObjRock, 1, 16);
+        Run("send JukeboxController OnSelectionChangeEnd \"Replay again\"", "wait 0.1");
+        Assert.Equal(3, Car.Life);
     }
 
     [Fact]
@@ -112,6 +117,15 @@ public class JobTests : Game
         Run("wait 2");
         Assert.Equal("SCORE  [008000]" + (int)Car.GameScore, Text("Panel - Result/Label Score"));
         Assert.Equal("COIN  [fff000]0", Text("Panel - Result/Label Coin"));
+        Assert.Equal((int)Car.GameScore, PlayerPrefs.GetInt("HiScore"));
+        Assert.False(Find("Sprite (efx_splash_01)").GetComponent<UISprite>().enabled);
+        // A second, better run starts from the first frame and saves its score too.
+        Run("press Button - Close Result", "press Easy");
+        Assert.Equal("00001", SpriteName("frame"));
+        Run("wait 3");
+        Car.Life = 1;
+        Place(Ground.gmObjRock, 1, 1);
+        Run("wait 3");
         Assert.Equal((int)Car.GameScore, PlayerPrefs.GetInt("HiScore"));
     }
 

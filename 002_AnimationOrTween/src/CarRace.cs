@@ -65,6 +65,7 @@ public class CarRace : MonoBehaviour
         fTmCounter = 0;
         levelCount = 0;
         skillCount = 0;
+        sprFrame.spriteName = "00001";
 
         transform.parent.FindChild("Anchor_top/Label - Coin").GetComponent<UILabel>().text = "X " + (nGotCoin);
     }
@@ -309,7 +310,7 @@ public class CarRace : MonoBehaviour
         UISprite splash = transform.parent.FindChild("Sprite (efx_splash_01)").GetComponent<UISprite>();
         splash.spriteName = "efx_splash_01";
         splash.enabled = true;
-        StartCoroutine(WaitForSpashEffect());
+        MainApp.instance.StartCoroutine(WaitForSpashEffect());
 
         // Life icons 1..3: icon i stays visible only while i <= Life, e.g. Life 2 hides icon 3.
         for (int i = 3; i > 0; --i)

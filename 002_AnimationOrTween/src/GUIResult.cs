@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class GUIResult : MonoBehaviour 
 {
-	// Use this for initialization
-	void Start () 
+	// Called each time the result panel is shown, so every run's game over is saved
+	void OnEnable () 
     {
         // Saves the run's score, truncated to int, only when it beats the stored high score.
         int nHiScore = 0;

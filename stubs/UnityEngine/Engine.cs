@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host side that the example drives. Not a Unity
-// API. It holds the scene, runs frames (Awake, Start, Update, coroutines, animations, delayed
-// destroys, level loads), copies objects for Instantiate and calls script methods by name.
+// API. It holds the scene, runs frames (Awake, OnEnable, Start, Update, coroutines, animations,
+// delayed destroys, level loads), copies objects for Instantiate and calls script methods by name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,7 +50,10 @@ namespace UnityEngine {
 			return go;
 		}
 
+		// Destroys marked between frames are carried out first, as Unity does after the frame that
+		// marked them.
 		public static void Step() {
+			DestroyDue();
 			frame++;
 			now += deltaTime;
 			for (bool again = true; again; ) {
@@ -70,15 +73,19 @@ namespace UnityEngine {
 			}
 			foreach (var a in scene.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Animation>().ToList())
 				if (a.enabled) Guard(() => a.Advance(deltaTime), null);
-			foreach (var d in doomed.Where(d => d.at <= now + 1e-6).ToList()) {
-				doomed.Remove(d);
-				DestroyNow(d.obj);
-			}
+			DestroyDue();
 			if (loading != null) {
 				foreach (var g in scene.Where(g => g.transform.parent is null && !g.keep).ToList()) DestroyNow(g);
 				levels[loadingLevel]();
 				loading.isDone = true;
 				loading = null;
+			}
+		}
+
+		static void DestroyDue() {
+			foreach (var d in doomed.Where(d => d.at <= now + 1e-6).ToList()) {
+				doomed.Remove(d);
+				DestroyNow(d.obj);
 			}
 		}
 
@@ -100,16 +107,21 @@ namespace UnityEngine {
 			if (m != null && m.GetParameters().Length == 0) Guard(() => Invoke(m, b, null), null);
 		}
 
-		// Awake for each component of an active object that has not had it yet.
+		// Awake for each component of an active object that has not had it yet, then OnEnable each
+		// time the object becomes active in the hierarchy.
 		internal static void Wake(GameObject go) {
-			if (go.asset || !go.activeInHierarchy) return;
+			if (go.asset) return;
 			foreach (var t in go.transform.All())
-				if (t.gameObject.activeInHierarchy)
-					foreach (var c in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+				foreach (var c in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+					if (!t.gameObject.activeInHierarchy) c.live = false;
+					else if (!c.live) {
+						c.live = true;
 						if (!c.awoken) {
 							c.awoken = true;
 							Call(c, "Awake");
 						}
+						Call(c, "OnEnable");
+					}
 		}
 
 		static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();

@@ -107,7 +107,7 @@ namespace UnityEngine {
 	}
 
 	public class Component : Object {
-		internal bool awoken, started;
+		internal bool awoken, started, live;
 
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
