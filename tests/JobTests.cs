@@ -136,10 +136,12 @@ public class JobTests : Game
         Car.GameScore = 2499;
         Run("wait 0.1");
         Assert.Equal(104, App.objCoinLight.transform.localScale.x);
+        // Two rocks side by side in the list, shuffled from the skill panel, which pauses.
         var rock = Place(Ground.gmObjRock, 3, 8);
-        Run("press Button - Shuffle");
-        Assert.False(rock);
-        Assert.Equal(4, Ground.transform.Cast<Transform>().Count(t => t.name.StartsWith("GmObj-Coin")));
+        var next = Place(Ground.gmObjRock, 2, 8);
+        Run("press Checkbox - Skill", "press Button - Shuffle");
+        Assert.False(rock || next);
+        Assert.Equal(8, Ground.transform.Cast<Transform>().Count(t => t.name.StartsWith("GmObj-Coin")));
         Assert.Equal(Vector3.zero, App.objCoinLight.transform.localScale);
         Assert.True(App.IsUsingCoin());
         Run("wait 10");
@@ -191,6 +193,10 @@ public class JobTests : Game
         Assert.Equal("car race_menuBG2", SpriteName("Sprite (car race_menuBG1)"));
         Run("press Button - Close Theme", "press TerminateGame", "wait 0.1", "press Easy");
         Assert.Same(App.ThemeCard[1], Find("Sprite (roadBG)").GetComponent<UISprite>().atlas);
+        // A replay keeps the theme's music alone.
+        Run("send JukeboxController OnSelectionChangeEnd \"Replay again\"");
+        Assert.True(Find("BGM_Girl").GetComponent<AudioSource>().isPlaying);
+        Assert.False(Find("BGM").GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]

@@ -205,11 +205,16 @@ public class RuleTests : Game
     }
 
     [Fact]
-    public void CancelledQuitResumes()
+    public void CancelledQuitResumesOnlyItsOwnPause()
     {
-        Run("press Easy", "press Checkbox - Menu", "press Button - Quit", "press Button - Cancel");
+        Run("press Easy", "press Checkbox - Skill", "press Checkbox - Skill", "press Button - Quit", "press Button - Cancel");
         Assert.False(Shown("Panel - Confirm") || App.bPauseGame);
         Assert.True(Shown("Panel - GamePlay"));
+        // Asked from the open menu, the game stays paused until the menu closes.
+        Run("press Checkbox - Menu", "press Button - Quit", "press Button - Cancel");
+        Assert.True(App.menuBtn && App.bPauseGame);
+        Run("press Checkbox - Menu");
+        Assert.False(App.menuBtn || App.bPauseGame);
     }
 
     [Fact]

@@ -20,6 +20,8 @@ public class CarRaceLogic : MonoBehaviour
 
     // play game
     public bool bPauseGame;
+    // Set when OnConfirmQuit paused the game itself, so that a cancel resumes only that pause.
+    private bool bConfirmPaused = false;
 
     public float fTimeGame = 0;
     public int iGameScore = 0;
@@ -353,7 +355,8 @@ public class CarRaceLogic : MonoBehaviour
     {
         menu.isEnabled = true;
         skill.isEnabled = true;
-        PauseGame(null);
+        if (bConfirmPaused)
+            PauseGame(null);
 
         Transform confirmPanel = GUIGame.transform.parent.FindChild("Panel - Confirm");
         confirmPanel.gameObject.SetActiveRecursively(false);
@@ -361,7 +364,9 @@ public class CarRaceLogic : MonoBehaviour
 
     private void OnConfirmQuit(object value)
     {
-        // Pauses only if running, because PauseGame toggles and would otherwise resume.
+        // Pauses only if running, because PauseGame toggles and would otherwise resume; a
+        // cancel resumes only this pause.
+        bConfirmPaused = !bPauseGame;
         if (!bPauseGame)
             PauseGame(null);
 
@@ -572,7 +577,7 @@ public class CarRaceLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears run state and returns to the default music.
+    /// Clears run state and starts the default music when the default theme is chosen.
     /// </summary>
     private void EndGame(Object value)
     {
@@ -582,7 +587,8 @@ public class CarRaceLogic : MonoBehaviour
 
         bPlaying = false;
 
-        GetComponent<JukeboxController>().StartBGM();
+        if (curTheme == 0)
+            GetComponent<JukeboxController>().StartBGM();
 
         print("GameEnd");
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public class GroundObjectControl : MonoBehaviour {
 	public List<GameObject> lstGroundObj = new List<GameObject>();
@@ -16,7 +17,8 @@ public class GroundObjectControl : MonoBehaviour {
 	}
 
 	public void SkillCoin() {
-		foreach (Transform t in transform) {
+		// A copy of the children, since detaching one inside the loop would skip the next.
+		foreach (Transform t in transform.Cast<Transform>().ToList()) {
 			if (t.name.Contains("Skeleton") || t.name.Contains("Rock")) {
 				// Only obstacles within the road band become four coins, 600 apart.
 				if (t.localPosition.x>= -280f && t.localPosition.x<=280f) {
@@ -61,7 +63,7 @@ public class GroundObjectControl : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		foreach (Transform t in transform) {
+		foreach (Transform t in transform.Cast<Transform>().ToList()) {
 			if (t.name.Contains("GmObj")) {
 				if (t.position.z > 0.6f && t.position.z < 3.5f) {
 					// Exact float match, so only objects placed at the car's lane x can hit it.

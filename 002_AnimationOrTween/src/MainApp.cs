@@ -114,6 +114,8 @@ public class MainApp : MonoBehaviour {
 	public bool skillBtn = false;
 	public bool menuBtn = false;
 	public bool quitBtn = false;
+	// Set when OnConfirmQuit paused the game itself, so that a cancel resumes only that pause.
+	bool bConfirmPaused = false;
 
     UIButton skill;
     UIButton menu;
@@ -341,7 +343,10 @@ public class MainApp : MonoBehaviour {
     {
         menu.isEnabled = true;
         skill.isEnabled = true;
-        PauseGame(null);
+        if (bConfirmPaused)
+        {
+            PauseGame(null);
+        }
 
         Transform mm = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
         mm.gameObject.SetActive(false);
@@ -349,8 +354,9 @@ public class MainApp : MonoBehaviour {
 
     void OnConfirmQuit(System.Object value)
     {
-        // Pauses only if not already paused; OkConfirm and CancelConfirm then toggle the pause
-        // once.
+        // Pauses only if not already paused; OkConfirm then toggles the pause once, and
+        // CancelConfirm only when the pause was this one.
+        bConfirmPaused = !bPauseGame;
         if (!bPauseGame)
         {
             PauseGame(null);
@@ -581,8 +587,12 @@ public class MainApp : MonoBehaviour {
 		lstUndoCommand.Clear();
 		fTimeGame = 0;
 		bPlaying = false;
-        // Starts the first theme's music whatever curTheme is.
-        GetComponent<JukeboxController>().StartBGM();
+        // Starts the first theme's music only for that theme; PlayGame and Terminate start the
+        // others.
+        if (curTheme == 0)
+        {
+            GetComponent<JukeboxController>().StartBGM();
+        }
 		print ("GameEnd");
 	}
 

@@ -27,9 +27,9 @@ public class ScreenController : MonoBehaviour
         //setup all buttons event
         foreach (var obj in ScreenButtons)
         {
-            // A null or incomplete entry ends the loop, so buttons listed after it get no handler.
-            if (obj == null) break;
-            if (obj.Button == null || string.IsNullOrEmpty(obj.ScreenName)) break;
+            // A null or incomplete entry is skipped, and the buttons after it still get a handler.
+            if (obj == null) continue;
+            if (obj.Button == null || string.IsNullOrEmpty(obj.ScreenName)) continue;
 
             var btn = UIEventListener.Get(obj.Button.gameObject);
             // Assignment replaces any onPress handler already on the button.
@@ -57,7 +57,7 @@ public class ScreenController : MonoBehaviour
             {
                 // Every entry matching the pressed object runs, so a button listed twice changes
                 // screen twice.
-                if (obj.Button.gameObject == go)
+                if (obj != null && obj.Button != null && obj.Button.gameObject == go)
                 {
                     screenFlowController.ChangeScreenTo(obj.ScreenName, obj.LeaveDestroy);
                     // Runs after the screen change and matches on the GameObject name, so renaming

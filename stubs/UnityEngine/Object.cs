@@ -165,8 +165,11 @@ namespace UnityEngine {
 			}
 		}
 
-		// Enumerates a copy, so children may be added, moved or destroyed inside the loop.
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		// Walks the live child list by index, as Unity does: a child detached inside the loop
+		// skips the one after it, and a child added is visited at the end.
+		public IEnumerator GetEnumerator() {
+			for (int i = 0; i < children.Count; i++) yield return children[i];
+		}
 
 		internal IEnumerable<Transform> All() {
 			yield return this;
