@@ -62,19 +62,19 @@ public class CarRaceLogic : MonoBehaviour
 	void Start ()
     {
         // Compares the screen's height/width with the 960/640 = 1.5 reference.
-        float fRatio1 = Screen.height / (float)Screen.width;
-        float fRatio2 = resYPixel / resXPixel;
+        float fScrRatio = Screen.height / (float)Screen.width;
+        float fResRatio = resYPixel / resXPixel;
 
         // Wider screens keep the 960-unit height, e.g. 2048 pixels high gives ResScrRatio 960/2048
         // ≈ 0.469.
-        if (fRatio1 >= fRatio2)
+        if (fScrRatio >= fResRatio)
         {
             // Taller screens keep the reference width and grow the UI height. For example,
             // 1080x1920 (ratio 1.78) gives 640 × 1.78 ≈ 1137.8, so manualHeight is 1138 and
             // ResScrRatio ≈ 0.593.
-            float newResXPixel = resXPixel * fRatio1;
-            GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight = (int)Mathf.Ceil(newResXPixel);
-            ResScrRatio = newResXPixel / Screen.height;
+            float fNewHeight = resXPixel * fScrRatio;
+            GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight = (int)Mathf.Ceil(fNewHeight);
+            ResScrRatio = fNewHeight / Screen.height;
         }
         else
             ResScrRatio = resYPixel / Screen.height;
@@ -468,16 +468,16 @@ public class CarRaceLogic : MonoBehaviour
     /// </summary>
     void disableSkillBtn()
     {
-        GameObject modeViewBtn = GameObject.Find("Checkbox - Skill");
-        skill = modeViewBtn.GetComponent<UIButton>();
+        GameObject objSkill = GameObject.Find("Checkbox - Skill");
+        skill = objSkill.GetComponent<UIButton>();
         skill.isEnabled = false;
         skill.disabledColor = Color.gray;
     }
 
     void disableMenuBtn()
     {
-        GameObject modeViewBtn = GameObject.Find("Checkbox - Menu");
-        menu = modeViewBtn.GetComponent<UIButton>();
+        GameObject objMenu = GameObject.Find("Checkbox - Menu");
+        menu = objMenu.GetComponent<UIButton>();
         menu.isEnabled = false;
         menu.disabledColor = Color.gray;
     }

@@ -56,13 +56,13 @@ public class MainApp : MonoBehaviour {
     /// = 0.889. Otherwise ResScrRatio = 960/height, e.g. 1024 high gives 0.9375.
     /// </summary>
     void Start() {
-        float fDivider = (float)Screen.height/(float)Screen.width;
-        float fDivider2 = resYPixel/resXPixel;
+        float fScrRatio = (float)Screen.height/(float)Screen.width;
+        float fResRatio = resYPixel/resXPixel;
         
-        if (fDivider >= fDivider2) {
-            float fNewWidth = resXPixel*fDivider;
-            GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight = (int)Mathf.Ceil(fNewWidth);
-            ResScrRatio = fNewWidth/((float)Screen.height);
+        if (fScrRatio >= fResRatio) {
+            float fNewHeight = resXPixel*fScrRatio;
+            GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight = (int)Mathf.Ceil(fNewHeight);
+            ResScrRatio = fNewHeight/((float)Screen.height);
         } else {
             ResScrRatio = resYPixel/((float)Screen.height);
         }
@@ -127,8 +127,8 @@ public class MainApp : MonoBehaviour {
 	void ReturnToGame(UnityEngine.Object value) {
 		print ("Return to Game");
 		bPauseGame = false;
-		GameObject objMenu = GameObject.Find ("Panel - Pause");
-        objMenu.transform.parent.FindChild("Panel - GamePlay").gameObject.SetActiveRecursively(true);
+		GameObject objPause = GameObject.Find ("Panel - Pause");
+        objPause.transform.parent.FindChild("Panel - GamePlay").gameObject.SetActiveRecursively(true);
         
         // PauseGame toggles. bPauseGame was just set false, so each reopened panel flips it again
         // and one open panel leaves the game paused.
@@ -150,7 +150,7 @@ public class MainApp : MonoBehaviour {
             print("Panel - Confirm is active");
         }
 
-		objMenu.SetActiveRecursively(false);
+		objPause.SetActiveRecursively(false);
         
 	}
 	
@@ -327,15 +327,15 @@ public class MainApp : MonoBehaviour {
         skill.isEnabled = true;
         PauseGame(null);
 
-        Transform mmn = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
-        mmn.gameObject.SetActive(false);
-        string mmstr = mmn.FindChild("Label").GetComponent<UILabel>().text;
-        if (mmstr.Contains("Quit"))
+        Transform confirmPanel = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
+        confirmPanel.gameObject.SetActive(false);
+        string title = confirmPanel.FindChild("Label").GetComponent<UILabel>().text;
+        if (title.Contains("Quit"))
         {
             print("Quit");
             OnSelectionChangeEnd("Terminate");
         }
-        else if (mmstr.Contains("NewGame"))
+        else if (title.Contains("NewGame"))
         {
         }
     }
@@ -348,8 +348,8 @@ public class MainApp : MonoBehaviour {
             PauseGame(null);
         }
 
-        Transform mm = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
-        mm.gameObject.SetActive(false);
+        Transform confirmPanel = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
+        confirmPanel.gameObject.SetActive(false);
     }
 
     void OnConfirmQuit(System.Object value)
@@ -361,9 +361,9 @@ public class MainApp : MonoBehaviour {
         {
             PauseGame(null);
         }
-        Transform mm = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
-        mm.gameObject.SetActive(true);
-        mm.FindChild("Label").GetComponent<UILabel>().text = "[ff0808]\"Quit\"\n[ffffff] Are you sure?";
+        Transform confirmPanel = gmObjPanelGame.transform.parent.FindChild("Panel - Confirm");
+        confirmPanel.gameObject.SetActive(true);
+        confirmPanel.FindChild("Label").GetComponent<UILabel>().text = "[ff0808]\"Quit\"\n[ffffff] Are you sure?";
     }
 
     void OpenTheme(System.Object value)

@@ -16,12 +16,12 @@ public class SoundFX : MonoBehaviour {
 	void Update () {
 		fLateTm-=Time.deltaTime;
 		if (fLateTm <= 0 && this.enabled) {
-			AudioListener autoPlay = GameObject.FindObjectOfType(typeof(AudioListener)) as AudioListener;
-			if (autoPlay) {
-				AudioSource audDefault = autoPlay.audio;
+			AudioListener listener = GameObject.FindObjectOfType(typeof(AudioListener)) as AudioListener;
+			if (listener) {
+				AudioSource audDefault = listener.audio;
 				if (audDefault == null) {
 					// Uses the AudioListener's AudioSource, adding one if missing.
-					audDefault = autoPlay.gameObject.AddComponent<AudioSource>();
+					audDefault = listener.gameObject.AddComponent<AudioSource>();
 				}
 				audDefault.pitch = pitch;
 				audDefault.PlayOneShot(audioClip, volume);
