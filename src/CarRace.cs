@@ -314,7 +314,7 @@ public class CarRace : MonoBehaviour
 
         // Life icons 1..3: icon i stays visible only while i <= Life, e.g. Life 2 hides icon 3.
         for (int i = 3; i > 0; --i)
-            transform.transform.parent.FindChild("Anchor_top/Sprite - Life0" + i).gameObject.SetActive((i <= Life));
+            transform.parent.FindChild("Anchor_top/Sprite - Life0" + i).gameObject.SetActive((i <= Life));
 
         if (Life <= 0)
         {

@@ -88,9 +88,6 @@ public class CarRaceLogic : MonoBehaviour
             // update game time
             fTimeGame += Time.deltaTime;
 
-            int m = (int)fTimeGame / 60;
-            int s = (int)fTimeGame - m * 60;
-
             // While the coin skill runs, SkillCoin is called every frame, not once.
             if (IsUsingCoin() == true)
                 GUIGame.transform.FindChild("Road/line").gameObject.GetComponent<GroundObjectControl>().SkillCoin();
@@ -397,7 +394,7 @@ public class CarRaceLogic : MonoBehaviour
         PauseGame(null);
         GameObject o = ScreenFlowController.inst.ChangeScreenTo("GUI_Result", true);
         o.transform.FindChild("Label Score").gameObject.GetComponent<UILabel>().text = "SCORE  [e0d000]" + (int)CarRace.instance.GameScore;
-        o.transform.FindChild("Label Coin").gameObject.GetComponent<UILabel>().text = "COIN  " + (int)CarRace.instance.nGotCoin;
+        o.transform.FindChild("Label Coin").gameObject.GetComponent<UILabel>().text = "COIN  " + CarRace.instance.nGotCoin;
     }
 
     private void CloseResult(object value)
@@ -603,8 +600,6 @@ public class CarRaceLogic : MonoBehaviour
     /// </summary>
     private void PlayGame()
     {
-        Transform t = GUIGame.transform;
-
         fTimeGame = 0;
         iGameScore = 0;
 
@@ -612,7 +607,7 @@ public class CarRaceLogic : MonoBehaviour
 
         UpdateTheme();
 
-        print("PlayGame " + t.gameObject.name);
+        print("PlayGame " + GUIGame.name);
 
         Car.StartGame();
     }

@@ -6,8 +6,7 @@ public class GUIResult : MonoBehaviour
 	void OnEnable () 
     {
         // Saves the run's score, truncated to int, only when it beats the stored high score.
-        int nHiScore = 0;
-        nHiScore = PlayerPrefs.GetInt("HiScore", nHiScore);
+        int nHiScore = PlayerPrefs.GetInt("HiScore", 0);
 
         if (nHiScore < (int)CarRace.instance.GameScore)
         {

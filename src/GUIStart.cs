@@ -6,8 +6,7 @@ public class GUIStart : MonoBehaviour
 	void Start () 
     {
         // Shows the saved high score, or 0 when none has been saved.
-        int nHiScore = 0;
-        nHiScore = PlayerPrefs.GetInt("HiScore", nHiScore);
+        int nHiScore = PlayerPrefs.GetInt("HiScore", 0);
 
         transform.FindChild("Label Score").GetComponent<UILabel>().text = nHiScore.ToString();
 	}

@@ -56,15 +56,15 @@ public class MainApp : MonoBehaviour {
     /// = 0.889. Otherwise ResScrRatio = 960/height, e.g. 1024 high gives 0.9375.
     /// </summary>
     void Start() {
-        float fScrRatio = (float)Screen.height/(float)Screen.width;
+        float fScrRatio = (float)Screen.height/Screen.width;
         float fResRatio = resYPixel/resXPixel;
         
         if (fScrRatio >= fResRatio) {
             float fNewHeight = resXPixel*fScrRatio;
             GameObject.Find("UI Root").GetComponent<UIRoot>().manualHeight = (int)Mathf.Ceil(fNewHeight);
-            ResScrRatio = fNewHeight/((float)Screen.height);
+            ResScrRatio = fNewHeight/Screen.height;
         } else {
-            ResScrRatio = resYPixel/((float)Screen.height);
+            ResScrRatio = resYPixel/Screen.height;
         }
     }
 
@@ -74,8 +74,6 @@ public class MainApp : MonoBehaviour {
 		}else{
 			// Game time advances only while playing and unpaused.
 			fTimeGame+=Time.deltaTime;
-			int min = (int)fTimeGame/60;
-			int sec = (int)fTimeGame-min*60;
             // While the coin skill lasts, SkillCoin is called every frame, not once.
             if (IsUsingCoin())
             {
@@ -528,7 +526,6 @@ public class MainApp : MonoBehaviour {
         // GameObject.Find returns only active objects, so the auto-pause runs only while the
         // gameplay panel is shown.
         GameObject gm = GameObject.Find("Panel - GamePlay");
-        GameObject gskill = GameObject.Find("Panel - GamePlaySkill");
 
         if (gm != null)
         {
@@ -606,12 +603,11 @@ public class MainApp : MonoBehaviour {
 	
 	void PlayGame ()
 	{
-        Transform t = gmObjPanelGame.transform;
 		fTimeGame = 0;
 		iGameScore = 0;
 		bPlaying = true;
         UpdateTheme();
-        print("PlayGame " + t.gameObject.name);
+        print("PlayGame " + gmObjPanelGame.name);
         gmObjPanelGame.transform.parent.FindChild("Panel - GamePlayMenu").gameObject.SetActiveRecursively(true);
         gmObjPanelGame.transform.parent.FindChild("Panel - GamePlaySkill").gameObject.SetActiveRecursively(true);
         Car.StartGame();

@@ -20,7 +20,7 @@ public class ScreenAspect : MonoBehaviour
     {
         // Height over width, so a larger value means a narrower screen. 640x1136 gives 1.775
         // against the design 1.5.
-        float scrRatio = (float)Screen.height / (float)Screen.width;
+        float scrRatio = (float)Screen.height / Screen.width;
         float resRatio = resYPixel / resXPixel;
 
         // Equal ratios take this branch too and set manualHeight to 960 exactly.

@@ -123,8 +123,6 @@ public class ScreenController : MonoBehaviour
     //Play a sound clip
     private void playClip(string clipName)
     {
-        GameObject go = GameObject.Find("JukeboxController");
-
         print("Play Sound: CLICK");
     }
 }

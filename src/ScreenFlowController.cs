@@ -59,10 +59,10 @@ public class ScreenFlowController : MonoBehaviour
 		}
 		
 		//Load Screen From GIU Folder
-		UnityEngine.Object objRes = Resources.Load ("GUI/"+screenName) as GameObject;
+		GameObject objRes = Resources.Load ("GUI/"+screenName) as GameObject;
 		if(objRes != null)
 		{
-			GameObject obj = NGUITools.AddChild(HangingUI, objRes as GameObject);
+			GameObject obj = NGUITools.AddChild(HangingUI, objRes);
 			scr = obj.GetComponent<ScreenController>();
 			obj.name = screenName;
 			return true;		
